@@ -9,6 +9,8 @@
   [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
   internal partial class Resource {
     #pragma warning disable 1591
+    private static global::System.Resources.ResourceManager resourceMan;
+    private static global::System.Globalization.CultureInfo resourceCulture;
 
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.VisualStudio.Web.Application.StronglyTypedResourceProxyBuilder", "16.0.0.0")]
     internal static global::System.Resources.ResourceManager ResourceManager {
