@@ -345,7 +345,6 @@ namespace Milanor.WebUI
 			Controls.Add(lblCurrPath);
 			Controls.Add(new HtmlGenericControl("br"));
 			Controls.Add(panAdmin);
-			Controls.Add(dg);
 			
 			panAdmin.Controls.Add(panInfo);
 			panAdmin.Controls.Add(lblUpload);
@@ -388,6 +387,7 @@ namespace Milanor.WebUI
 			panAdmin.Attributes.Add("style", "border-color:#eeeeee darkgray darkgray #eeeeee; border-width:1px 1px 1px 1px;");
 			
 			InitDg();
+			Controls.Add(dg); // 先设样式再加入控件树：Mono 的 DataGrid 无法还原加入后才改的样式视图状态
 			InitDatalist();
 		}
 

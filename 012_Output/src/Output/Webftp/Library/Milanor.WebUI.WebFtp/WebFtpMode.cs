@@ -1,0 +1,11 @@
+namespace Milanor.WebUI
+{
+	/// <summary>
+	/// WebFtp 显示模式
+	/// </summary>
+	public enum WebFtpMode
+	{
+		Detail,
+		Icon
+	}
+}
