@@ -87,6 +87,7 @@ public partial class _Default : System.Web.UI.Page
         if (rdZT.Checked)
         {
             Session["search_key"] = txtKey.Value.Trim();
+            Session["search_muluid"] = "";
             Session["search_uploadman"] = txtUploadMan.Value.Trim();
             Session["search_startTime"] = txtStartTime.Value;
             Session["search_endTime"] = txtEndTime.Value;
@@ -95,6 +96,7 @@ public partial class _Default : System.Web.UI.Page
         else
         {
             Session["search_key"] = txtKey.Value.Trim();
+            Session["search_muluid"] = "";
             Session["search_uploadman"] = txtUploadMan.Value.Trim();
             Session["search_startTime"] = txtStartTime.Value;
             Session["search_endTime"] = txtEndTime.Value;

@@ -1,0 +1,1 @@
+<%@ Control Language="C#" Inherits="UC_dropdownlist_mulu" %>
