@@ -62,6 +62,7 @@ public partial class myFile : System.Web.UI.Page
     protected void AspNetPager1_PageChanging(object src, Wuqi.Webdiyer.PageChangingEventArgs e)
     {
         AspNetPager1.CurrentPageIndex = e.NewPageIndex;
+        fieldWhere = " and addmanid=" + Session["FileShare_Uid"].ToString();
         BindDataForControl(rpList, AspNetPager1);
     }
 }
