@@ -118,7 +118,7 @@ public partial class UploadFile_Test : System.Web.UI.Page
                 }
 
             }
-            Response.Redirect("upload_second.aspx?zt=" + r + "&tt=" + HttpUtility.UrlEncode(model.Title));
+            Response.Redirect(VirtualPathUtility.GetDirectory(Request.RawUrl.Split('?')[0]) + "upload_second.aspx?zt=" + r + "&tt=" + HttpUtility.UrlEncode(model.Title));
 
         }
         else
