@@ -33,7 +33,7 @@ public class Manager_File_Mulu_Manage_Js : System.Web.UI.Page
 
 
     [AjaxPro.AjaxMethod()]
-    public void returnDaoHang()
+    public string returnDaoHang()
     {
         StringBuilder sb = new StringBuilder();
 
@@ -63,7 +63,7 @@ public class Manager_File_Mulu_Manage_Js : System.Web.UI.Page
 
         }
 
-        Response.Write(sb.ToString());
+        return sb.ToString();
     }
 
     [AjaxPro.AjaxMethod()]

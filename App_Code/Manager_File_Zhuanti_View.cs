@@ -247,6 +247,7 @@ public class Manager_File_Zhuanti_View : System.Web.UI.Page
         zh.MuLuID =int.Parse( ddlMulu.SelectedValue);
         zh.Content = txtcontent.Value;
         zh.isGongKai =int.Parse(rbtnGongKai.SelectedValue);
+        zh.HitNum = int.Parse(txtHit.Text.Trim());
         if (txtTuiJian.Text != "")
           {
               zh.isTuiJian = int.Parse(txtTuiJian.Text.Trim());

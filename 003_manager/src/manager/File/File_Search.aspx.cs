@@ -13,7 +13,7 @@ using QUATENEX.BLL;
 using QUATENEX.Model;
 public partial class Manager_File_File_Search : System.Web.UI.Page
 {   
-    string strsql = "";
+    string strsql { get { return (string)ViewState["strsql"] ?? ""; } set { ViewState["strsql"] = value; } }  //查询语句（回发后保留）
     #region Load
     protected void Page_Load(object sender, EventArgs e)
     {

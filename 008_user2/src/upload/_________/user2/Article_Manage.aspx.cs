@@ -27,25 +27,6 @@ public partial class Manage_user2_Article_Manage : System.Web.UI.Page
     public int Counts;                            // 总共多少条记录
     private string OutSelectSql;
 
-    #region page
-    /// <summary>
-    /// 取得Profile变量。
-    /// </summary>
-    protected new System.Web.Profile.DefaultProfile Profile
-    {
-        get { return ((System.Web.Profile.DefaultProfile)(this.Context.Profile)); }
-    }
-    /// <summary>
-    /// 获取当前正在处理的请求的 HttpApplication。
-    /// </summary>
-    protected new HttpApplication ApplicationInstance
-    {
-        get
-        {
-            return this.Context.ApplicationInstance;
-        }
-    }
-    #endregion
     protected void Page_Load(object sender, EventArgs e)
     {
         if (!IsPostBack)

@@ -12,25 +12,6 @@ using QUATENEX.Model;
 
 public partial class Manager_MoveTest : System.Web.UI.Page
 {
-    #region page
-    /// <summary>
-    /// 取得Profile变量。
-    /// </summary>
-    protected new System.Web.Profile.DefaultProfile Profile
-    {
-        get { return ((System.Web.Profile.DefaultProfile)(this.Context.Profile)); }
-    }
-    /// <summary>
-    /// 获取当前正在处理的请求的 HttpApplication。
-    /// </summary>
-    protected new HttpApplication ApplicationInstance
-    {
-        get
-        {
-            return this.Context.ApplicationInstance;
-        }
-    }
-    #endregion
 
     protected void Page_Load(object sender, EventArgs e)
     {
