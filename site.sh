@@ -4,11 +4,11 @@
 set -euo pipefail
 cd "$(dirname "$0")"
 ROOT=$(pwd)
-HTTP_PORT=8090
-FCGI_PORT=9090
+HTTP_PORT=${HTTP_PORT:-8090}
+FCGI_PORT=${FCGI_PORT:-9090}
 SQL_PORT=$(sed -n 's/.*Data Source=127\.0\.0\.1,\([0-9]*\).*/\1/p' web.config)
 RUN=$ROOT/.run
-export QUATENEX_URL=http://127.0.0.1:$HTTP_PORT
+export QUATENEX_URL=http://127.0.0.1:$HTTP_PORT QUATENEX_DIR=$ROOT
 
 install() {
   local need=""
@@ -71,7 +71,7 @@ run_tests() {
   dotnet test tests -nologo
 }
 
-EXTRA_SQL=""
+EXTRA_SQL="${EXTRA_SQL:-}"
 case "${1:-}" in
   install) install ;;
   build) build ;;
