@@ -14,6 +14,64 @@ public class ControlTests
     }
 
     [Fact]
+    public async Task J27_HeaderAndDirectoryControls()
+    {
+        var b = new Browser();
+        await b.Get("/005_Zhuanti/src/SeltaroFileShare/Default.aspx");
+        Assert.Contains("/003_manager/src/manager/File/xml.xml", b.Html);
+        Assert.Matches(@"list\.aspx\?id=3'>实验<", b.Html);
+        Assert.Contains("UC_header1$ddlMulu", b.Html);
+        await b.Post(new() { ["UC_header1$ddlclass"] = "2" }, "UC_header1$ddlclass");
+        Assert.DoesNotContain("UC_header1$ddlMulu", b.Html);
+        Assert.Contains("UC_header1$ddlType", b.Html);
+        await b.Post(new() { ["UC_header1$keyword"] = "文档13", ["UC_header1$btnSearch"] = "搜索" });
+        Assert.EndsWith("/searchfl.aspx", b.Url.AbsolutePath);
+        Assert.Contains("13</span>", b.Html);
+
+        await b.Get("/005_Zhuanti/src/SeltaroFileShare/Default.aspx");
+        await b.Post(new() { ["UC_header1$ddlclass"] = "3" }, "UC_header1$ddlclass");
+        await b.Post(new() { ["UC_header1$keyword"] = "bob", ["UC_header1$btnSearch"] = "搜索" });
+        Assert.EndsWith("/searchzt.aspx", b.Url.AbsolutePath);
+        Assert.Contains("课件专题", b.Html);
+        Assert.DoesNotContain("资料专题", b.Html);
+    }
+
+    static string Label(Browser b, string id) => Regex.Match(b.Html, "id=\"GridPage1_" + id + "\">([^<]*)<").Groups[1].Value;
+
+    [Fact]
+    public async Task J28_GridPage()
+    {
+        var b = new Browser();
+        await b.Get("/004_dir/src/dir/GridPageTest.aspx");
+        Assert.Contains(">资料专题5<", b.Html);
+        Assert.DoesNotContain(">资料专题6<", b.Html);
+        await b.Post(null, "GridPage1$lBtn_U_Next");
+        Assert.Contains(">资料专题6<", b.Html);
+        Assert.DoesNotContain(">资料专题5<", b.Html);
+        await b.Post(null, "GridPage1$lBtn_U_Last");
+        Assert.Equal(Label(b, "Lbl_U_PageTotal"), Label(b, "Lbl_U_Page"));
+        await b.Post(null, "GridPage1$lBtn_U_Pro");
+        Assert.Equal(int.Parse(Label(b, "Lbl_U_PageTotal")) - 1, int.Parse(Label(b, "Lbl_U_Page")));
+        await b.Post(new() { ["GridPage1$txtPage"] = "3", ["GridPage1$btnGo"] = "转到" });
+        Assert.Contains(">资料专题11<", b.Html);
+        await b.Post(null, "GridPage1$lBtn_U_First");
+        Assert.Contains(">资料专题1<", b.Html);
+        await b.Post(new() { ["GridPage1$txtPage"] = "abc", ["GridPage1$btnGo"] = "转到" });
+        Assert.Contains("alert('请输入整数！')", b.Html);
+    }
+
+    [Fact]
+    public async Task J30_PlainPages()
+    {
+        var b = new Browser();
+        await b.Get("/003_manager/src/manager/File/Default.aspx");
+        await b.Get("/011_UploadRed/src/LTP_Web/Upload_Red/news.aspx");
+        Assert.Contains("新闻", b.Html);
+        await b.Get("/011_UploadRed/src/LTP_Web/Upload_Red/Default.aspx");
+        Assert.Contains("欢迎使用 QUATENEX 文件共享", b.Html);
+    }
+
+    [Fact]
     public async Task J29_WebFtp()
     {
         var b = new Browser();
