@@ -54,7 +54,7 @@ namespace SqlServer
                         sb.Append(s[i]);
                     }
                     t.K = c == '\'' ? 's' : 'q';
-                    t.S = sb.ToString();
+                    t.S = t.K == 's' ? Engine.DateText(sb.ToString()) : sb.ToString();
                 }
                 else if (c == '@' || c == '_' || c == '#' || char.IsLetter(c))
                 {

@@ -42,7 +42,7 @@ public partial class all : System.Web.UI.Page
         DataSet dataSource = PBClass.ReturnPageList(procName, tblName, fieldKey, fieldNameShow,
                                             PageSize, pageIndex, fieldOrder, Order,
                                             fieldWhere, fieldDistinct,
-                                            ref PageCount, ref Counts, ref OutSelectSql);
+                                            out PageCount, out Counts, out OutSelectSql);
 
         gridView.DataSource = dataSource.Tables[0];
         gridView.DataBind();

@@ -43,7 +43,7 @@ public partial class all : System.Web.UI.Page
         {
             pageIndex = 1;
         }
-        DataSet reader = PBClass.ReturnPageList(this.procName, this.tblName, this.fieldKey, this.fieldNameShow, this.PageSize, this.pageIndex, this.fieldOrder, this.Order, this.fieldWhere, this.fieldDistinct, ref this.PageCount, ref this.Counts, ref this.OutSelectSql);
+        DataSet reader = PBClass.ReturnPageList(this.procName, this.tblName, this.fieldKey, this.fieldNameShow, this.PageSize, this.pageIndex, this.fieldOrder, this.Order, this.fieldWhere, this.fieldDistinct, out this.PageCount, out this.Counts, out this.OutSelectSql);
         gridView.DataSource = reader.Tables[0];
         gridView.DataBind();
         aspnetPager.PageSize = this.PageSize;
