@@ -77,6 +77,8 @@ public class FrontTests
         Assert.Equal(20, ids.Count);
         await b.Post(null, "AspNetPager1", "2");
         Assert.Equal(Enumerable.Range(1, 25), ids.Concat(Ids(b.Html, "ztid")).Order());
+        b = await Search(Home5, new() { ["lei"] = "rdZT", ["txtKey"] = "料专", ["txtStartTime"] = "2025/1/3", ["txtEndTime"] = "01/05/2025" });
+        Assert.Equal(new[] { 3, 4, 5 }, Ids(b.Html, "ztid").Order());
     }
 
     [Fact]

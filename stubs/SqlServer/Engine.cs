@@ -92,9 +92,9 @@ namespace SqlServer
             catch { return null; }
         }
 
-        /// <summary>日期文本（'2024-1-2'、'2024-01-02 8:30'）统一成 DateFmt，与日期列按文本比较时同 SQL Server 一样</summary>
+        /// <summary>日期文本（'2024-1-2'、'2024/1/2'、'2024.1.2'、月在前的 '1/2/2024'，可带 ' 8:30'）统一成 DateFmt，与日期列按文本比较时同 SQL Server（us_english）一样</summary>
         public static string DateText(string s) =>
-            System.Text.RegularExpressions.Regex.IsMatch(s, @"^\d{4}-\d{1,2}-\d{1,2}( \d{1,2}:\d{2}(:\d{2})?)?$") && DateTime.TryParse(s, Inv, DateTimeStyles.None, out var d)
+            System.Text.RegularExpressions.Regex.IsMatch(s, @"^(\d{4}([-/.])\d{1,2}\2\d{1,2}|\d{1,2}/\d{1,2}/\d{4})( \d{1,2}:\d{2}(:\d{2})?)?$") && DateTime.TryParse(s, Inv, DateTimeStyles.None, out var d)
                 ? d.ToString(DateFmt, Inv) : s;
 
         /// <summary>.NET 值 → SQLite 参数值</summary>
