@@ -38,6 +38,7 @@ public partial class Manager_System_Param_FileSrc : System.Web.UI.Page
 
     protected void btnAdd_Click(object sender, EventArgs e)
     {
+        if (!Page.IsValid) return;
         QUATENEX.BLL.System_Param bll=new QUATENEX.BLL.System_Param();
         QUATENEX.Model.System_Param model=bll.GetModel(1);
         model.FileSrc = txtSrc.Value.Trim();

@@ -150,7 +150,7 @@ public class Manager_File_Zhuanti_View : System.Web.UI.Page
     {
         double dt = double.Parse(num);
 
-        if (dt / 1024 < 1)
+        if (dt / 1024 / 1024 < 1)
         {
             double dx = dt / 1024;
             return dx.ToString("F2") + "KB";
@@ -158,7 +158,7 @@ public class Manager_File_Zhuanti_View : System.Web.UI.Page
         }
         else
         {
-            if (dt / 1024 / 1024 < 1)
+            if (dt / 1024 / 1024 / 1024 < 1)
             {
 
                 double dx = dt / 1024 / 1024;
@@ -247,7 +247,6 @@ public class Manager_File_Zhuanti_View : System.Web.UI.Page
         zh.MuLuID =int.Parse( ddlMulu.SelectedValue);
         zh.Content = txtcontent.Value;
         zh.isGongKai =int.Parse(rbtnGongKai.SelectedValue);
-        zh.HitNum = int.Parse(txtHit.Text.Trim());
         if (txtTuiJian.Text != "")
           {
               zh.isTuiJian = int.Parse(txtTuiJian.Text.Trim());

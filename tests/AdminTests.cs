@@ -167,6 +167,11 @@ public class AdminTests
         Assert.DoesNotContain(">待改8<", b.Html);
         await Search(b, new() { ["stype"] = "ipFile", ["txtKey"] = "J17改名" });
         Assert.Contains(">J17改名<", b.Html);
+        await Search(b, new() { ["stype"] = "ipFile" });
+        await b.Post(null, "AspNetPager2", "2");
+        await b.Post(new() { ["txtKey"] = "待改1", ["btnSearch"] = "搜索" });
+        Assert.Contains(">待改11</a> 4.00KB", b.Html);
+        Assert.Contains(">待改12</a> 1.19MB", b.Html);
     }
 
     static IEnumerable<string> Found(Browser b, string name) => Regex.Matches(b.Html, ">(" + name + @"\d+)<").Select(m => m.Groups[1].Value);
@@ -210,9 +215,8 @@ public class AdminTests
         await b.Get(page);
         Assert.Contains("lblZTName\">无名专题<", b.Html);
         Assert.Contains(">没有上传人</textarea>", b.Html);
-        await b.Post(new() { ["txtHit"] = "7", ["txtTuiJian"] = "1", ["btnUpdateIntro"] = "修改" });
+        await b.Post(new() { ["txtHit"] = "不是数字", ["txtTuiJian"] = "1", ["btnUpdateIntro"] = "修改" });
         await b.Get(page);
-        Assert.Contains("value=\"7\" name=\"txtHit\"", b.Html);
         Assert.Contains("value=\"1\" name=\"txtTuiJian\"", b.Html);
         Assert.Contains("value=\"无名专题\" name=\"txtTitle\"", b.Html);
         Assert.Contains("selected=\"selected\" value=\"4\"", b.Html);
@@ -229,6 +233,8 @@ public class AdminTests
         Assert.Contains("：J18评论 <a", b.Html);
         await Go(b, "：J18评论");
         Assert.DoesNotContain("：J18评论", b.Html);
+        await b.Get(page);
+        await Seek(b, ">待改12</a> 1.19MB");
     }
 
     [Fact]
@@ -286,6 +292,8 @@ public class AdminTests
         await b.Click("音乐");
         Assert.Contains("value=\"音乐\" name=\"txtTitle\"", b.Html);
         Assert.Equal(new[] { "mid", "mp3", "wav", "wma" }, Ticked());
+        await b.Click("空类别");
+        Assert.Empty(Ticked());
         (string, string) Box(string list, string type)
         {
             var m = Regex.Match(b.Html, @"name=""(" + list + @"\$\d+)"" value=""(\d+)"" /><label[^>]*>" + type + "<");
@@ -363,6 +371,9 @@ public class AdminTests
         Assert.Matches("lblOldSrc\">(还未设置文件上传保存路径|~/J26)", b.Html);
         await b.Post(new() { ["txtSrc"] = "~/J26/up/", ["Button1"] = "设置" });
         Assert.Contains("lblOldSrc\">~/J26/up/<", b.Html);
+        await b.Post(new() { ["txtSrc"] = "", ["Button1"] = "设置" });
+        Assert.Contains("lblOldSrc\">~/J26/up/<", b.Html);
+        Assert.Contains("请输入路径", b.Html);
         await b.Get(page);
         Assert.Contains("lblOldSrc\">~/J26/up/<", b.Html);
     }

@@ -34,16 +34,21 @@ INSERT INTO ZhuanTi_File (ZhuanTi_ID, FileName, FILE_Src, BigImgSrc, FLV_Src, Ty
     (26, N'丢失', '~/UploadFiles/lost.txt', '', '', 'txt.gif', 'txt', 3000, '3KB', '2025-02-01')
 GO
 -- For the tests that change data, each its own rows (type rar: no browse page lists category 2):
--- files 32-45 待改1-14 (x1-x14.rar) in topic 27; topics 28-33 待删专题1-6 (directory 4, bob), each with file 45+n (dn.rar) and a comment.
+-- files 32-45 待改1-14 (x1-x14.rar, 1000 bytes; 待改11 4096, 待改12 1250000) in topic 27; topics 28-33 待删专题1-6 (directory 4, bob), each with file 45+n (dn.rar) and a comment.
 INSERT INTO ZhuanTi_File (ZhuanTi_ID, FileName, FILE_Src, BigImgSrc, FLV_Src, Type_Img, Type_Name, DaXiao, DaXiao_WenZi, AddTime)
     SELECT 27, N'待改' + CAST(n AS nvarchar(10)), '~/UploadFiles/x' + CAST(n AS nvarchar(10)) + '.rar', '', '', 'rar.gif', 'rar', 1000, '1KB', d
     FROM Test_Num WHERE n <= 14
+UPDATE ZhuanTi_File SET DaXiao = 4096 WHERE FileName = N'待改11'
+UPDATE ZhuanTi_File SET DaXiao = 1250000 WHERE FileName = N'待改12'
 INSERT INTO ZhuanTi_Intro (Title, MuLuID, Content, isGongKai, AddTime, addManID, HitNum)
     SELECT N'待删专题' + CAST(n AS nvarchar(10)), 4, N'待删', 1, d, 3, 0 FROM Test_Num WHERE n <= 6
 INSERT INTO ZhuanTi_File (ZhuanTi_ID, FileName, FILE_Src, BigImgSrc, FLV_Src, Type_Img, Type_Name, DaXiao, DaXiao_WenZi, AddTime)
     SELECT 27 + n, N'待删文件' + CAST(n AS nvarchar(10)), '~/UploadFiles/d' + CAST(n AS nvarchar(10)) + '.rar', '', '', 'rar.gif', 'rar', 1000, '1KB', d
     FROM Test_Num WHERE n <= 6
 INSERT INTO User_PingLun (ZhuanTiID, Content, addManId, addTime) SELECT 27 + n, N'待删评论', 0, d FROM Test_Num WHERE n <= 6
+GO
+-- File category 9 空类别 has no file types.
+INSERT INTO File_BigClass (name) VALUES (N'空类别')
 GO
 -- Tags: 1 常用 on topics 1-22; 2 课件 on topics 1 and 26.
 INSERT INTO BiaoQian (name) VALUES (N'常用'), (N'课件')

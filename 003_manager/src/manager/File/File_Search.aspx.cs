@@ -195,12 +195,12 @@ public partial class Manager_File_File_Search : System.Web.UI.Page
     public string returnDaXiao(string num)
     {
         double daxiao = double.Parse(num);  //该文件大小
-        if (daxiao / 1024 < 1)      //不足1KB
+        if (daxiao / 1024 / 1024 < 1)      //不足1MB
         {
             double kbdaxiao = daxiao / 1024;
             return kbdaxiao.ToString("F2") + "KB";
         }
-        if (daxiao / 1024 / 1024 < 1)
+        if (daxiao / 1024 / 1024 / 1024 < 1)
         {
             double mbdaxiao = daxiao / 1024 / 1024;
             return mbdaxiao.ToString("F2") + "MB";
@@ -217,6 +217,8 @@ public partial class Manager_File_File_Search : System.Web.UI.Page
 
     protected void btnSearch_Click(object sender, EventArgs e)
     {
+        AspNetPager1.CurrentPageIndex = 1;
+        AspNetPager2.CurrentPageIndex = 1;
         if (this.ipZhuanti.Checked)
         {
             this.trZhuanti.Attributes.Add("style", "display: ");

@@ -51,10 +51,10 @@ public partial class Manager_MoveTest : System.Web.UI.Page
 
             }
         }
+        BindList(ckbType);
         if (IDs != "")
         {
             IDs = IDs.Substring(0, IDs.Length - 1);
-            BindList(ckbType);
 
             #region 选中CheckedBoxList//选中文件类型
             SetChecked(ckbType, IDs, ",");
