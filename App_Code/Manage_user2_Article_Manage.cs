@@ -110,6 +110,8 @@ public class Manage_user2_Article_Manage : System.Web.UI.Page
                 if (intCount > 0)
                 {
                     PBClass.DelZhuanTiFiles(intID.ToString());
+                    QUATENEX.DBUtility.DbHelperSQL.ExecuteSql("delete from zhuanti_file where zhuanti_id='" + intID + "'");
+                    QUATENEX.DBUtility.DbHelperSQL.ExecuteSql("delete from user_pinglun where zhuantiid='" + intID + "'");
                 }
 
                

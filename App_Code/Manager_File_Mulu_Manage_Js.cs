@@ -40,7 +40,7 @@ public class Manager_File_Mulu_Manage_Js : System.Web.UI.Page
         DataSet dsDH = QUATENEX.DBUtility.DbHelperSQL.Query("select * from File_MuLu where fid=0");
         for (int i = 0; i < dsDH.Tables[0].Rows.Count; i++)
         {
-            sb.Append("<li><a href='#' onclick='getIntro(" + dsDH.Tables[0].Rows[i]["id"] + ")'>" + dsDH.Tables[0].Rows[i]["name"] + "</a>");
+            sb.Append("<li><a href='#' onclick='getIntro(" + dsDH.Tables[0].Rows[i]["id"] + ")'>" + HttpUtility.HtmlEncode(dsDH.Tables[0].Rows[i]["name"].ToString()) + "</a>");
 
             string id = dsDH.Tables[0].Rows[i]["id"].ToString();
             string sql = "select * from File_MuLu where fid=" + id;
@@ -51,7 +51,7 @@ public class Manager_File_Mulu_Manage_Js : System.Web.UI.Page
                 sb.Append("<ul>");
                 for (int j = 0; j < ds.Tables[0].Rows.Count; j++)
                 {
-                    sb.Append("<li><a href='#' onclick='getIntro(" + ds.Tables[0].Rows[j]["id"] + ")'>" + ds.Tables[0].Rows[j]["name"] + "</a> </li>");
+                    sb.Append("<li><a href='#' onclick='getIntro(" + ds.Tables[0].Rows[j]["id"] + ")'>" + HttpUtility.HtmlEncode(ds.Tables[0].Rows[j]["name"].ToString()) + "</a> </li>");
                 }
 
                 sb.Append("</ul>");
@@ -94,7 +94,7 @@ public class Manager_File_Mulu_Manage_Js : System.Web.UI.Page
         txtTitle.Text = m.name;
         ddlDaoHangBind();
 
-        ddlDaohang.SelectedValue =m.isShare.ToString();
+        ddlDaohang.SelectedValue =m.FID.ToString();
 
     }
 
@@ -102,7 +102,7 @@ public class Manager_File_Mulu_Manage_Js : System.Web.UI.Page
     [AjaxPro.AjaxMethod()]
     private void ddlDaoHangBind()
     {
-        string sqlDaoHang = "select  id,fid ,case when fid='0' then title else '|-- '+ title end name from File_MuLu";
+        string sqlDaoHang = "select  id,fid ,case when fid='0' then name else '|-- '+ name end name from File_MuLu";
         DataTable dt = QUATENEX.DBUtility.DbHelperSQL.Query(sqlDaoHang).Tables[0];
         DataTable reDrs = new DataTable();
         DataColumn column = new DataColumn();
@@ -118,10 +118,10 @@ public class Manager_File_Mulu_Manage_Js : System.Web.UI.Page
 
         foreach (DataRow drF in dt.Select(" fid='0'"))
         {
-            reDrs.Rows.Add(drF["id"].ToString(), drF["name"].ToString());
+            reDrs.Rows.Add(drF["name"].ToString(), drF["id"].ToString());
             foreach (DataRow drS in dt.Select("fid='" + drF["id"].ToString() + "'"))
             {
-                reDrs.Rows.Add(drF["id"].ToString(), drF["name"].ToString());
+                reDrs.Rows.Add(drS["name"].ToString(), drS["id"].ToString());
                
             }
         }
@@ -130,6 +130,7 @@ public class Manager_File_Mulu_Manage_Js : System.Web.UI.Page
         ddlDaohang.DataSource = reDrs;
         ddlDaohang.DataTextField = "name";
         ddlDaohang.DataValueField = "id";
+        ddlDaohang.DataBind();
         ListItem listItem = new ListItem("=无父类=", "0");
         ddlDaohang.Items.Insert(0, listItem);
     }

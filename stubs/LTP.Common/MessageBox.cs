@@ -15,7 +15,7 @@ namespace LTP.Common
 
         public static void ShowAndRedirect(Page page, string msg, string url)
         {
-            page.ClientScript.RegisterStartupScript(page.GetType(), "message", "<script>alert('" + msg.Replace("'", "\\'") + "');window.location.href='" + url + "';</script>");
+            page.ClientScript.RegisterStartupScript(page.GetType(), "message", "<script>alert('" + msg.Replace("'", "\\'") + "');window.location.href='" + url.Replace("'", "\\'") + "';</script>");
         }
     }
 }

@@ -55,7 +55,7 @@ public partial class UploadFile_Test : System.Web.UI.Page
         QUATENEX.Model.BiaoQian model=new QUATENEX.Model.BiaoQian();
         string pid = "";
         
-        foreach (string str in tags.Split(' '))
+        foreach (string str in tags.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
         {
             object obj = QUATENEX.DBUtility.DbHelperSQL.GetSingle("select id from view_biaoqian where name='" + str.Replace("'", "''") + "'");
             if (obj == null || obj.ToString()=="")
@@ -73,6 +73,10 @@ public partial class UploadFile_Test : System.Web.UI.Page
                 pid += obj.ToString()+",";
 
             }
+        }
+        if (pid == "")
+        {
+            return new DataTable();
         }
         pid = pid.Substring(0, pid.LastIndexOf(","));
         return QUATENEX.DBUtility.DbHelperSQL.Query("select * from view_biaoqian where id in(" + pid + ")").Tables[0];
@@ -101,6 +105,7 @@ public partial class UploadFile_Test : System.Web.UI.Page
         int r = bll.Add(model);
         if (r > 0)
         {
+            string url = VirtualPathUtility.GetDirectory(Request.RawUrl.Split('?')[0]) + "upload_second.aspx?zt=" + r + "&tt=" + HttpUtility.UrlEncode(model.Title);
             if (tagsid.Value != "")
             {
                 string[] arr = tagsid.Value.Substring(0, tagsid.Value.Length - 1).Split(',');
@@ -111,14 +116,18 @@ public partial class UploadFile_Test : System.Web.UI.Page
                     bzmodel.BiaoQianID = int.Parse(str);
                     bzmodel.ZhuanTiID = r;
                     int i = new QUATENEX.BLL.BiaoQian_TO_ZhuanTi().Add(bzmodel);
-                    if (i < 0)
+                    if (i <= 0)
                     {
-                        MessageBox.Show(this.Page, "添加标签专题关系错误");
+                        MessageBox.ShowAndRedirect(this.Page, "添加标签专题关系错误", url);
+                        url = "";
                     }
                 }
 
             }
-            Response.Redirect(VirtualPathUtility.GetDirectory(Request.RawUrl.Split('?')[0]) + "upload_second.aspx?zt=" + r + "&tt=" + HttpUtility.UrlEncode(model.Title));
+            if (url != "")
+            {
+                Response.Redirect(url);
+            }
 
         }
         else

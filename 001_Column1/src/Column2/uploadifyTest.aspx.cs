@@ -20,7 +20,7 @@ public partial class uploadifyTest : System.Web.UI.Page
             {
                 string id = Request.Params["zt"].ToString();
                 string title = Request.Params["tt"].ToString();
-                lblZTname.Text = title;
+                lblZTname.Text = HttpUtility.HtmlEncode(title);
                 hdid.Value = id;
             }
             else

@@ -102,6 +102,11 @@ public partial class Manager_MoveTest : System.Web.UI.Page
         model.FID = int.Parse(this.ddlDaohang.SelectedValue);
         model.id = int.Parse(this.hd_id.Value);
         model.isShare = int.Parse(this.rbtnIsShare.SelectedValue);
+        if (("," + PBClass.returnSonMuluID_Str(model.id) + ",").Contains("," + model.FID + ","))
+        {
+            MessageBox.Show(this.Page, "不能选择本目录或其子目录作为父目录");
+            return;
+        }
         QUATENEX.BLL.File_MuLu bll = new QUATENEX.BLL.File_MuLu();
         bll.Update(model);
         this.TreeViewDataBind(); 
@@ -139,6 +144,8 @@ public partial class Manager_MoveTest : System.Web.UI.Page
         QUATENEX.BLL.File_MuLu bll = new QUATENEX.BLL.File_MuLu();
         bll.Delete(id);
         this.TreeViewDataBind();
+        ddlBind(ddlDaohang);
+        ddlBind(ddlDaohang_Add);
         TreeView1.ExpandDepth = 1;  //一级展开
         panel1.Visible = false;
        

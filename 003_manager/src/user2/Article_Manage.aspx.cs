@@ -21,7 +21,7 @@ public partial class Manage_user2_Article_Manage : System.Web.UI.Page
         {
             this.gvListBind();
             string mlname = Request.QueryString["mlname"].ToString();
-            this.lblMuLu.Text = mlname;
+            this.lblMuLu.Text = HttpUtility.HtmlEncode(mlname);
         }
     }
 
@@ -106,6 +106,8 @@ public partial class Manage_user2_Article_Manage : System.Web.UI.Page
                 {
                     //删除专题的附件文件
                     PBClass.DelZhuanTiFiles(id1.ToString());
+                    DbHelperSQL.ExecuteSql("delete from zhuanti_file where zhuanti_id='" + id1 + "'");
+                    DbHelperSQL.ExecuteSql("delete from user_pinglun where zhuantiid='" + id1 + "'");
                 }
 
             }

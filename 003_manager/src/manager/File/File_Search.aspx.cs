@@ -120,6 +120,8 @@ public partial class Manager_File_File_Search : System.Web.UI.Page
                 {
                     //删除专题的附件文件
                     PBClass.DelZhuanTiFiles(id1.ToString());
+                    DbHelperSQL.ExecuteSql("delete from zhuanti_file where zhuanti_id='" + id1 + "'");
+                    DbHelperSQL.ExecuteSql("delete from user_pinglun where zhuantiid='" + id1 + "'");
                 }
 
             }
@@ -159,6 +161,7 @@ public partial class Manager_File_File_Search : System.Web.UI.Page
     {
         string keyid = dlFiles.DataKeys[e.Item.ItemIndex].ToString();
 
+        PBClass.DelFiles(keyid);
         new QUATENEX.BLL.ZhuanTi_File().Delete(int.Parse(keyid));
         this.dlFiles.EditItemIndex = -1;
         this.dlListBind(strsql); 
@@ -290,15 +293,16 @@ public partial class Manager_File_File_Search : System.Web.UI.Page
             {
                 strsql += " and bigclassid='" + SqlText(ddlType.SelectedValue) + "' "; 
             }
-            if (txtDaXiao.Text.Trim() != "")
+            double daxiao;
+            if (double.TryParse(txtDaXiao.Text.Trim(), out daxiao))
             {
                 if (rbtnBiJiao.SelectedValue == "1")
                 {
-                    strsql += " and  daxiao_kb>" + int.Parse(txtDaXiao.Text) * 1024 * 1024 + " ";
+                    strsql += " and  daxiao_kb>" + (long)(daxiao * 1024 * 1024) + " ";
                 }
                 else
                 {
-                    strsql += " and  daxiao_kb<" + int.Parse(txtDaXiao.Text) * 1024 * 1024 + " ";
+                    strsql += " and  daxiao_kb<" + (long)(daxiao * 1024 * 1024) + " ";
                 }
             }
             dlListBind(strsql);

@@ -14,7 +14,7 @@ NS.returnDaoHang(function (res) {
     if (res.error) { alert(res.error.Message); return; }
     var ul = document.getElementById("daohang"), ddl = document.getElementById("<%= ddlDaohang.ClientID %>");
     ul.innerHTML = res.value;
-    for (var i = 0; i < ul.children.length; i++) { var a = ul.children[i].getElementsByTagName("a")[0]; ddl.options.add(new Option(a.innerHTML, a.getAttribute("onclick").match(/\d+/)[0])); }
+    for (var i = 0; i < ul.children.length; i++) { var a = ul.children[i].getElementsByTagName("a")[0]; ddl.options.add(new Option(a.textContent, a.getAttribute("onclick").match(/\d+/)[0])); }
 });
 function getIntro(id) {
     NS.getIntro(String(id), function (res) {

@@ -180,7 +180,7 @@ public partial class Manager_File_XML : System.Web.UI.Page
             XmlElement person = (XmlElement)node;
             if (person.GetAttribute("name") == "发明")    //删除name属性值为发明的节点
             {
-                person.RemoveAll();
+                person.ParentNode.RemoveChild(person);
                 break;
             }
         }

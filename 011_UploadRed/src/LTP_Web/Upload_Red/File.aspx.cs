@@ -18,6 +18,10 @@ public partial class File : System.Web.UI.Page
 
     protected void Page_Load(object sender, EventArgs e)
     {
+        if (Request.QueryString["fid"] == null)   //没有文件ID：回首页
+        {
+            Response.Redirect("~/005_Zhuanti/src/SeltaroFileShare/Default.aspx");
+        }
         string fid = Request.QueryString["fid"].ToString();
         showInfo(fid);
     }

@@ -27,7 +27,7 @@ public partial class uploadifyTest : System.Web.UI.Page
             {
                 string id = Request.Params["zt"].ToString();
                 string tt = Request.Params["tt"].ToString();
-                lblZTname.Text = tt;
+                lblZTname.Text = HttpUtility.HtmlEncode(tt);
                 hdid.Value = id;
                 dlBind();
             }
