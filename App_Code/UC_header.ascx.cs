@@ -100,7 +100,7 @@ public partial class UC_header : System.Web.UI.UserControl {
         switch (ddlclass.SelectedValue) {
             case "1":
                 Session["search_key"] = keyword.Value.Trim();
-                Session["search_muluid"] = "";
+                Session["search_muluid"] = ddlMulu.SelectedValue;
                 Session["search_uploadman"] = "";
                 Session["search_startTime"] = "";
                 Session["search_endTime"] = "";
@@ -112,7 +112,7 @@ public partial class UC_header : System.Web.UI.UserControl {
                 Session["search_uploadman"] = "";
                 Session["search_startTime"] = "";
                 Session["search_endTime"] = "";
-                Session["search_typeid"] = "";
+                Session["search_typeid"] = ddlType.SelectedValue;
                 Session["search_biJiao"] = "";
                 Session["search_bjNum"] = "";
                 Response.Redirect("searchfl.aspx");

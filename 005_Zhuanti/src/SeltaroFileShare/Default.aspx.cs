@@ -65,17 +65,17 @@ public partial class _Default : System.Web.UI.Page
                 DataSet dss = bll.GetList(" fid=" + ds.Tables[0].Rows[i]["id"].ToString());
                 if (dss.Tables[0].Rows.Count > 0)
                 {
-                    Response.Write("<li rel='" + ds.Tables[0].Rows[i]["id"].ToString() + "' >" + ds.Tables[0].Rows[i]["name"].ToString());
+                    Response.Write("<li rel='" + ds.Tables[0].Rows[i]["id"].ToString() + "' >" + HttpUtility.HtmlEncode(ds.Tables[0].Rows[i]["name"].ToString()));
                     Response.Write("<ul>");
 
                     string str = ds.Tables[0].Rows[i]["id"].ToString();
                     getNode(str);
 
-                    Response.Write("</ul>");
+                    Response.Write("</ul></li>");
                 }
                 else
                 {
-                    Response.Write("<li rel='" + ds.Tables[0].Rows[i]["id"].ToString() + "' onclick='allChange(this.rel);'>" + ds.Tables[0].Rows[i]["name"].ToString() + "</li>");
+                    Response.Write("<li rel='" + ds.Tables[0].Rows[i]["id"].ToString() + "' onclick='allChange(this.rel);'>" + HttpUtility.HtmlEncode(ds.Tables[0].Rows[i]["name"].ToString()) + "</li>");
                 }
             }
         }

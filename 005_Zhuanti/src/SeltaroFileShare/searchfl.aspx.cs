@@ -17,6 +17,10 @@ public partial class searchfl : System.Web.UI.Page
 {
     protected void Page_Load(object sender, EventArgs e)
     {
+        if (Session["search_typeid"] == null)   //未搜索或会话已过期
+        {
+            Response.Redirect("Default.aspx");
+        }
         if (!IsPostBack)
         {
             Search();
@@ -81,15 +85,16 @@ public partial class searchfl : System.Web.UI.Page
             str.Append(" and bigclassid=@bigclassid ");
             parms.Add(new SqlParameter("@bigclassid", bigclassid));
         }
-        if (bjNum != "")
+        double daxiao;
+        if (double.TryParse(bjNum, out daxiao))
         {
             if (bj == "1")
             {
-                str.Append(" and  daxiao_kb>" + int.Parse(bjNum) * 1024 * 1024 + " ");
+                str.Append(" and  daxiao_kb>" + (long)(daxiao * 1024 * 1024) + " ");
             }
             else
             {
-                str.Append(" and  daxiao_kb<" + int.Parse(bjNum) * 1024 * 1024 + " ");
+                str.Append(" and  daxiao_kb<" + (long)(daxiao * 1024 * 1024) + " ");
             }
         }
         

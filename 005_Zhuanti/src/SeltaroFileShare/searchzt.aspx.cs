@@ -17,6 +17,10 @@ public partial class searchzt : System.Web.UI.Page
 {
     protected void Page_Load(object sender, EventArgs e)
     {
+        if (Session["search_key"] == null)   //未搜索或会话已过期
+        {
+            Response.Redirect("Default.aspx");
+        }
         if (!IsPostBack)
         {
             Search();

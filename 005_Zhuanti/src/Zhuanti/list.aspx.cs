@@ -29,7 +29,7 @@ public partial class List : System.Web.UI.Page
     string fieldOrder = "addtime";//排序字段列表
     bool Order = true;//是否倒序
     string fieldWhere = "";//查询条件.不含'where'.空串表示没有.
-    public static string ids;
+    public string ids;
     #endregion 
     protected void Page_Load(object sender, EventArgs e)
     {

@@ -36,6 +36,10 @@ public partial class myFile : System.Web.UI.Page
 
     protected void Page_Load(object sender, EventArgs e)
     {
+        if (Session["FileShare_Uid"] == null)   //未登录或会话已过期
+        {
+            Response.Redirect("login.aspx");
+        }
         if (!IsPostBack)
         {
             string uid = Session["FileShare_Uid"].ToString();

@@ -19,8 +19,8 @@ public partial class Tag : System.Web.UI.Page
     #endregion 
     protected void Page_Load(object sender, EventArgs e)
     {
-        String tagname = Request.QueryString["tagname"].ToString();
-        lblTagName.Text = tagname;
+        String tagname = Request.QueryString["tagname"] ?? "";
+        lblTagName.Text = HttpUtility.HtmlEncode(tagname);
         rpBind(tagname);
     }
 

@@ -25,9 +25,9 @@ namespace ces
         }
 
         [AjaxPro.AjaxMethod]
-        public bool checkUser(string name)
+        public bool checkUser(string name, string uname)
         {
-            string p_name = Request.QueryString["uname"].ToString();
+            string p_name = uname ?? "";
             string str = "select count(*) from user_info where name not in (@oldname) and name=@name";
             return QUATENEX.DBUtility.DbHelperSQL.Exists(str,
                 new SqlParameter("@oldname", p_name),
@@ -40,7 +40,10 @@ namespace ces
             QUATENEX.Model.User_Info model = new QUATENEX.BLL.User_Info().GetModel(int.Parse(Request.QueryString["uid"].ToString()));
 
             model.name = txtName.Text.Trim();
-            model.password = txtPass.Text.Trim();
+            if (txtPass.Text.Trim() != "")   //密码不显示在页面上，不填则不改
+            {
+                model.password = txtPass.Text.Trim();
+            }
             model.Power = int.Parse(rbtnPower.SelectedValue);
             model.ClassID = 0; 
             model.sex = int.Parse(rbtnSex.SelectedValue);

@@ -4,7 +4,7 @@
 <body>
 <form id="form1" runat="server">
 用户名<asp:TextBox ID="txtName" runat="server" onblur="check()" /><span id="spanMsg"></span><br />
-密码<asp:TextBox ID="txtPass" runat="server" /><br />
+密码<asp:TextBox ID="txtPass" runat="server" TextMode="Password" /><br />
 性别<asp:RadioButtonList ID="rbtnSex" runat="server" RepeatDirection="Horizontal">
     <asp:ListItem Value="1" Selected="True">男</asp:ListItem>
     <asp:ListItem Value="0">女</asp:ListItem>
@@ -23,7 +23,7 @@
 </form>
 <script type="text/javascript">
 function check() {
-    QUATENEX.checkUser(document.getElementById("<%= txtName.ClientID %>").value, "<%= oldname %>", function (res) {
+    QUATENEX.checkUser(document.getElementById("<%= txtName.ClientID %>").value, "<%= HttpUtility.JavaScriptStringEncode(oldname) %>", function (res) {
         document.getElementById("spanMsg").innerHTML = res.error ? res.error.Message : (res.value ? "用户名已存在" : "用户名可用");
     });
 }

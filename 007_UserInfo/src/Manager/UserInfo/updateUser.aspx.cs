@@ -36,7 +36,10 @@ namespace QUATENEX
             Model.User_Info model = new QUATENEX.BLL.User_Info().GetModel(int.Parse(Request.QueryString["uid"].ToString()));
 
             model.name = txtName.Text.Trim();
-            model.password = txtPass.Text.Trim();
+            if (txtPass.Text.Trim() != "")   //密码不显示在页面上，不填则不改
+            {
+                model.password = txtPass.Text.Trim();
+            }
             model.Power = int.Parse(rbtnPower.SelectedValue);
             model.ClassID = 0; 
             model.sex = int.Parse(rbtnSex.SelectedValue);

@@ -174,7 +174,7 @@ public partial class Manager_MoveTest : System.Web.UI.Page
             }
             ListItem tnc = new ListItem(spa + "|--" + drs["name"].ToString(), drs["id"].ToString());
             ddl.Items.Add(tnc);
-            addOtherDll(ddl, spa, drs["id"].ToString(), datatable, 2);
+            addOtherDll(ddl, spa, drs["id"].ToString(), datatable, deep + 1);
         }
     }
 

@@ -256,7 +256,7 @@ namespace Milanor.WebUI
 
 		protected string[] DenyFileFilterArray
 		{
-			get { return DenyFileFilter.Split(';'); }
+			get { return DenyFileFilter.ToLower().Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries); }
 		}
 		
 		protected string CurrPath
@@ -763,10 +763,18 @@ namespace Milanor.WebUI
 			string type = e.Item.Cells[3].Text;
 			string parentPath = HttpContext.Current.Server.MapPath(CurrPath);
 
-			if (type == "folder")
-				Common.RenameFolder(parentPath + oldName, parentPath + newName);
-			else
-				Common.RenameFile(parentPath + oldName, parentPath + newName);
+			try
+			{
+				if (type == "folder")
+					Common.RenameFolder(parentPath + oldName, Common.PathInFolder(parentPath, newName));
+				else
+					Common.RenameFile(parentPath + oldName, Common.PathInFolder(parentPath, newName), DenyFileFilterArray);
+			}
+			catch(Exception ex)
+			{
+				ShowInfo(ex.Message);
+				return;
+			}
 
 			dg.EditItemIndex = -1;
 			BindDg();
@@ -909,7 +917,7 @@ namespace Milanor.WebUI
 		{
 			try
 			{
-				string path = HttpContext.Current.Server.MapPath(CurrPath) + txtNewFolder.Text;
+				string path = Common.PathInFolder(HttpContext.Current.Server.MapPath(CurrPath), txtNewFolder.Text);
 				Common.CreateFolder(path);
 
 				ShowInfo("");

@@ -50,7 +50,7 @@ namespace Milanor.WebUI
 			{
 				HyperLink hl = sender as HyperLink;
 				hl.Text = HttpUtility.HtmlEncode(name);
-				hl.NavigateUrl = string.Format(_urlFormat, path);
+				hl.NavigateUrl = string.Format(_urlFormat, HttpUtility.UrlEncode(path));
 				hl.Target = _urlTarget;
 			}
 		}
