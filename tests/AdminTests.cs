@@ -51,6 +51,14 @@ public class AdminTests
 
     static XElement Item(XDocument x, string text) => x.Descendants("item").Single(e => (string)e.Attribute("text") == text);
 
+    // The deleted topic's file rows and comments went with it.
+    static async Task Gone(Browser b, int ztid)
+    {
+        await b.Get(M + "File/Zhuanti_View.aspx?ztid=" + ztid);
+        Assert.DoesNotContain("待删文件", b.Html);
+        Assert.DoesNotContain("待删评论", b.Html);
+    }
+
     static async Task<string> Search(Browser b, Dictionary<string, string> set)
     {
         await b.Get(M + "File/File_Search.aspx");
@@ -72,11 +80,9 @@ public class AdminTests
         await b.Post(new() { [Tick(b.Html, "待删专题2")] = "on", ["Button2"] = "删除所选" });
         Assert.DoesNotContain(">待删专题2<", b.Html);
         Assert.False(File.Exists(Browser.Disk("UploadFiles/d1.rar")) || File.Exists(Browser.Disk("UploadFiles/d2.rar")));
-        // the topic's file rows and comments went with it
-        await b.Get(M + "File/Zhuanti_View.aspx?ztid=28");
+        await Gone(b, 29);
+        await Gone(b, 28);
         Assert.Contains("lblFileNum\"></span>", b.Html);
-        Assert.DoesNotContain("待删文件1", b.Html);
-        Assert.DoesNotContain("待删评论", b.Html);
         await b.Get(M + "File/Article_Manage.aspx");
         await b.Post(null, "Button1");
         Assert.EndsWith("/File/File_Search.aspx", b.Url.AbsolutePath);
@@ -86,8 +92,8 @@ public class AdminTests
     public async Task J15_DirectoryTopics()
     {
         var b = new Browser();
-        await b.Get("/003_manager/src/user2/Article_Manage.aspx?muluid=4&mlname=" + WebUtility.UrlEncode("音乐库"));
-        Assert.Contains("lblMuLu\">音乐库<", b.Html);
+        await b.Get("/003_manager/src/user2/Article_Manage.aspx?muluid=4&mlname=" + WebUtility.UrlEncode("音乐&视频"));
+        Assert.Contains("lblMuLu\">音乐&amp;视频<", b.Html);
         Assert.Contains(">无名专题<", b.Html);
         Assert.DoesNotContain("资料专题", b.Html);
         await Go(b, ">待删专题3<");
@@ -99,6 +105,7 @@ public class AdminTests
         await b.Post(null, "Button1");
         Assert.Equal("/003_manager/src/user2/File_Search.aspx", b.Url.AbsolutePath);
         Assert.Contains("btnSearch", b.Html);
+        await Gone(b, 31);
     }
 
     [Fact]
@@ -156,6 +163,7 @@ public class AdminTests
         await b.Post(new() { [Tick(b.Html, "待删专题6")] = "on", ["btnSelectDel"] = "删除所选" });
         Assert.DoesNotContain(">待删专题6<", b.Html);
         Assert.False(File.Exists(Browser.Disk("UploadFiles/d5.rar")) || File.Exists(Browser.Disk("UploadFiles/d6.rar")));
+        await Gone(b, 33);
 
         await Search(b, new() { ["stype"] = "ipFile", ["txtKey"] = "改" });
         await Seek(b, ">待改7<", "AspNetPager2");
@@ -245,6 +253,10 @@ public class AdminTests
         await b.Click("实验");
         Assert.Contains("value=\"实验\" name=\"txtTitle\"", b.Html);
         Assert.Contains("selected=\"selected\" value=\"2\"", b.Html);
+        await b.Click("资料");
+        await b.Post(new() { ["ddlDaohang"] = "3" }, "btnUpdate");
+        Assert.Contains("alert('不能选择本目录或其子目录作为父目录')", b.Html);
+        Assert.Contains(">资料<", b.Html);
         await b.Post(new() { ["txtTitle_add"] = "J19目录", ["ddlDaohang_Add"] = "4", ["rbtnIsShare_Add"] = "1" }, "btnAdd");
         await b.Click("J19目录");
         Assert.Contains("value=\"J19目录\" name=\"txtTitle\"", b.Html);
@@ -264,10 +276,13 @@ public class AdminTests
     public async Task J20_DirectoriesAjax()
     {
         var b = new Browser();
+        await b.Get(M + "MoveTest.aspx");
+        await b.Post(new() { ["txtTitle_add"] = "J20 R&D", ["ddlDaohang_Add"] = "4" }, "btnAdd");
         await b.Get(M + "File/Mulu_Manage_Js.aspx");
         var nav = (await b.Ajax("returnDaoHang", new { })).GetProperty("value").GetString();
         Assert.Matches(@"getIntro\(1\)'>资料</a><ul><li><a href='#' onclick='getIntro\(2\)'>课件</a>", nav);
         Assert.Contains("getIntro(4)'>音乐库</a>", nav);
+        Assert.Contains(">J20 R&amp;D</a>", nav);
         var row = (await b.Ajax("getIntro", new { id = "2" })).GetProperty("value").GetProperty("Tables")[0].GetProperty("Rows")[0];
         Assert.Equal("课件", row.GetProperty("name").GetString());
         Assert.Equal(1, row.GetProperty("FID").GetInt32());
@@ -335,6 +350,7 @@ public class AdminTests
         var b = new Browser();
         await b.Get(UI + "updateUser.aspx?uid=14&uname=user11");
         Assert.Contains("value=\"user11\" name=\"txtName\"", b.Html);
+        Assert.DoesNotContain("value=\"pw\"", b.Html);
         Assert.True(await Taken(b, new { name = "admin", oldname = "user11" }));
         Assert.False(await Taken(b, new { name = "user11", oldname = "user11" }));
         Assert.False(await Taken(b, new { name = "j24free", oldname = "user11" }));
@@ -344,10 +360,16 @@ public class AdminTests
         Assert.Contains("value=\"user11b\" name=\"txtName\"", b.Html);
         Assert.Matches(@"value=""0"" checked=""checked"" /><label for=""rbtnSex_1""", b.Html);
         Assert.Contains("value=\"01/02/2000\"", b.Html);
+        Assert.DoesNotContain("value=\"pw\"", b.Html);
+        Assert.True(await Taken(b, new { name = "admin", uname = "user11b" }));
+        Assert.False(await Taken(b, new { name = "user11b", uname = "user11b" }));
         await b.Post(new() { ["txtName"] = "user11c", ["btnAdd"] = "保存" });
         Assert.EndsWith("/userlist.aspx", b.Url.AbsolutePath);
         await b.Post(null, "AspNetPager1", "2");
         Assert.Contains("14 | user11c | 0 | 0 |", b.Html);
+        await b.Get("/005_Zhuanti/src/Zhuanti/login.aspx");
+        await b.Post(new() { ["txtName"] = "user11c", ["txtPass"] = "pw", ["btnLogin"] = "登录" });
+        Assert.EndsWith("/myfile.aspx", b.Url.AbsolutePath);
     }
 
     [Fact]

@@ -27,6 +27,14 @@ public class ControlTests
         await b.Post(new() { ["UC_header1$keyword"] = "文档13", ["UC_header1$btnSearch"] = "搜索" });
         Assert.EndsWith("/searchfl.aspx", b.Url.AbsolutePath);
         Assert.Contains("13</span>", b.Html);
+        await b.Get("/005_Zhuanti/src/SeltaroFileShare/Default.aspx");
+        await b.Post(new() { ["UC_header1$ddlclass"] = "2" }, "UC_header1$ddlclass");
+        await b.Post(new() { ["UC_header1$keyword"] = "文档13", ["UC_header1$ddlType"] = "5", ["UC_header1$btnSearch"] = "搜索" });
+        Assert.DoesNotContain("13</span>", b.Html);
+        await b.Get("/005_Zhuanti/src/SeltaroFileShare/Default.aspx");
+        await b.Post(new() { ["UC_header1$keyword"] = "专题", ["UC_header1$ddlMulu"] = "4", ["UC_header1$btnSearch"] = "搜索" });
+        Assert.Contains("ztid=27'", b.Html);
+        Assert.DoesNotContain("ztid=26'", b.Html);
 
         await b.Get("/005_Zhuanti/src/SeltaroFileShare/Default.aspx");
         await b.Post(new() { ["UC_header1$ddlclass"] = "3" }, "UC_header1$ddlclass");
@@ -77,6 +85,9 @@ public class ControlTests
         var b = new Browser();
         await b.Get(WebFtpPage);
         Assert.Contains("sample.txt", b.Html);
+        await b.Post(new() { ["WebFtp1$ctl08"] = "../j29out", ["WebFtp1$ctl09"] = "新建" });
+        Assert.Contains("不允许的名称", b.Html);
+        Assert.False(Directory.Exists(Browser.Disk("012_Output/src/Output/Webftp/j29out")));
         await b.Post(new() { ["WebFtp1$ctl08"] = "j29dir", ["WebFtp1$ctl09"] = "新建" });
         await b.Post(null, Row(b, "j29dir") + "$btnName");
         Assert.Matches("webftp_title[^>]*>[^<]*j29dir/", b.Html);
@@ -84,8 +95,13 @@ public class ControlTests
         var tmp = Directory.CreateTempSubdirectory().FullName;
         File.WriteAllText(Path.Combine(tmp, "note.txt"), "j29 content");
         File.WriteAllText(Path.Combine(tmp, "bad.exe"), "MZ");
-        await b.Post(new() { ["WebFtp1$ctl06"] = "上传" }, files: new() { ["WebFtp1$ctl05"] = Path.Combine(tmp, "bad.exe") });
-        Assert.Contains("不允许", b.Html);
+        File.WriteAllText(Path.Combine(tmp, "page.aspx"), "j29 page");
+        foreach (var bad in new[] { "bad.exe", "page.aspx" })
+        {
+            await b.Post(new() { ["WebFtp1$ctl06"] = "上传" }, files: new() { ["WebFtp1$ctl05"] = Path.Combine(tmp, bad) });
+            Assert.Contains("不允许", b.Html);
+        }
+        Assert.Empty(Directory.GetFiles(Browser.Disk("012_Output/src/Output/Webftp/files/j29dir"), "page*"));
         await b.Post(new() { ["WebFtp1$ctl06"] = "上传" }, files: new() { ["WebFtp1$ctl05"] = Path.Combine(tmp, "note.txt") });
         var note = Regex.Match(b.Html, @">(note_\d+\.txt)<").Groups[1].Value;
         var page = b.Html;
@@ -94,6 +110,12 @@ public class ControlTests
 
         var row = Row(b, note);
         await b.Post(null, row + "$ctl00");
+        foreach (var (bad, refused) in new[] { ("../renamed.txt", "不允许的名称"), ("renamed.exe", "不允许该类型的文件") })
+        {
+            await b.Post(new() { [row + "$txtName"] = bad }, row + "$ctl00");
+            Assert.Contains(refused, b.Html);
+        }
+        Assert.False(File.Exists(Browser.Disk("012_Output/src/Output/Webftp/files/renamed.txt")));
         await b.Post(new() { [row + "$txtName"] = "renamed.txt" }, row + "$ctl00");
         Assert.DoesNotContain(note, b.Html);
         await b.Post(null, Row(b, "renamed.txt") + "$ctl01");

@@ -196,6 +196,8 @@ public class FrontTests
         Assert.Equal(20, ids.Count);
         await b.Post(null, "AspNetPager1", "2");
         Assert.Equal(Enumerable.Range(1, 22), ids.Concat(Ids(b.Html, "ztid")).Order());
+        await b.Get(Zt + "tag.aspx?tagname=R%26D");
+        Assert.Equal("R&amp;D", Label(b, "lblTagName"));
     }
 
     [Fact]

@@ -50,8 +50,8 @@ public class UploadTests
     public async Task J12_UploadStep2Ajax()
     {
         var b = new Browser();
-        await b.Get("/001_Column1/src/Column1/upload_second.aspx?zt=27&tt=%e6%97%a0%e5%90%8d%e4%b8%93%e9%a2%98");
-        Assert.Contains("id=\"lblZTname\">无名专题<", b.Html);
+        await b.Get("/001_Column1/src/Column1/upload_second.aspx?zt=27&tt=%e6%97%a0%e5%90%8d%e4%b8%93%e9%a2%98+R%26D");
+        Assert.Contains("id=\"lblZTname\">无名专题 R&amp;D<", b.Html);
         Assert.Contains(32, Files(await b.Ajax("getFiles", new { id = "27" })).Keys);
         await b.Ajax("updateName", new { id = "32", name = "改名一 " });
         await b.Ajax("delFile", new { id = "33" });
@@ -65,8 +65,8 @@ public class UploadTests
     public async Task J13_UploadStep2Server()
     {
         var b = new Browser();
-        await b.Get(Red + "upload_second.aspx?zt=27&tt=%e6%97%a0%e5%90%8d%e4%b8%93%e9%a2%98");
-        Assert.Contains("id=\"lblZTname\">无名专题<", b.Html);
+        await b.Get(Red + "upload_second.aspx?zt=27&tt=%e6%97%a0%e5%90%8d%e4%b8%93%e9%a2%98+R%26D");
+        Assert.Contains("id=\"lblZTname\">无名专题 R&amp;D<", b.Html);
         var row = Row(b, 34, "btnEdit");
         await b.Post(null, row + "$btnEdit");
         await b.Post(new() { [row + "$txtNewName"] = "改名三" }, row + "$btnUpdate");
