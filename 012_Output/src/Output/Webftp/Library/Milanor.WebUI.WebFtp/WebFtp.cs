@@ -442,8 +442,8 @@ namespace Milanor.WebUI
 		/// </summary>
 		public void Reflesh()
 		{
-			dg.Columns[5].Visible = !ReadOnly;
-			dg.Columns[6].Visible = !ReadOnly;
+			dg.Columns[COL_EDIT].Visible = !ReadOnly;
+			dg.Columns[COL_DEL].Visible = !ReadOnly;
 			panAdmin.Visible = !ReadOnly;
 
 			ShowFolder();
@@ -569,8 +569,6 @@ namespace Milanor.WebUI
 			table.Columns.Add(new DataColumn("icon", typeof(string)));
 			table.Columns.Add(new DataColumn("path", typeof(string)));
 
-			string[] denys = denyFileFilterArray;
-
 			DirectoryInfo d = new DirectoryInfo(path);
 			if (d.Exists)
 			{
@@ -588,7 +586,7 @@ namespace Milanor.WebUI
 				{
 					string extension = fi.Extension.TrimStart('.').ToLower();
 
-					if (!((IList)denys).Contains(extension))
+					if (!((IList)denyFileFilterArray).Contains(extension))
 						table.Rows.Add(new object[] {fi.Name, "file", fi.CreationTime.ToString(), fi.Length.ToString(), GetFileIcon(extension), fi.FullName});
 				}
 			}
@@ -641,19 +639,19 @@ namespace Milanor.WebUI
 			size.DataField = "size";
 			size.ReadOnly = true;
 			dg.Columns.Add(size);
-			dg.Columns[2].Visible = ShowFieldSize;
+			dg.Columns[COL_SIZE].Visible = ShowFieldSize;
 			
 			BoundColumn type = new BoundColumn();
 			type.DataField = "type";
 			type.ReadOnly = true;
 			dg.Columns.Add(type);
-			dg.Columns[3].Visible = ShowFieldType;
+			dg.Columns[COL_TYPE].Visible = ShowFieldType;
 
 			BoundColumn date = new BoundColumn();
 			date.DataField = "date";
 			date.ReadOnly = true;
 			dg.Columns.Add(date);
-			dg.Columns[4].Visible = ShowFieldDate;
+			dg.Columns[COL_DATE].Visible = ShowFieldDate;
 			
 			EditCommandColumn edit = new EditCommandColumn();
 			edit.ButtonType = ButtonColumnType.LinkButton;
@@ -689,7 +687,7 @@ namespace Milanor.WebUI
 		{
 			if (e.Item.ItemIndex >= 0)
 			{
-				(e.Item.Cells[6].Controls[0] as LinkButton).Attributes.Add
+				(e.Item.Cells[COL_DEL].Controls[0] as LinkButton).Attributes.Add
 					("onclick", "javascript:return confirm('您确定删除吗？')");
 
 				if (ShowMouseOverEffect)
@@ -700,11 +698,11 @@ namespace Milanor.WebUI
 					e.Item.Attributes.Add("onmouseout", "this.style.backgroundColor='';this.style.color='';");
 				}
 				
-				LinkButton link = e.Item.Cells[1].FindControl("btnName") as LinkButton;
+				LinkButton link = e.Item.Cells[COL_NAME].FindControl("btnName") as LinkButton;
 				if (link != null && link.Text == "..")
 				{
-					e.Item.Cells[5].Controls[0].Visible = false;
-					e.Item.Cells[6].Controls[0].Visible = false;
+					e.Item.Cells[COL_EDIT].Controls[0].Visible = false;
+					e.Item.Cells[COL_DEL].Controls[0].Visible = false;
 				}
 			}
 		}
@@ -713,8 +711,8 @@ namespace Milanor.WebUI
 		{
 			if (e.Item.ItemIndex >= 0 && e.CommandName == "Select")
 			{
-				string strFolderName = (e.Item.Cells[1].FindControl("btnName") as LinkButton).Text;
-				string strFileType = e.Item.Cells[3].Text;
+				string strFolderName = (e.Item.Cells[COL_NAME].FindControl("btnName") as LinkButton).Text;
+				string strFileType = e.Item.Cells[COL_TYPE].Text;
 
 				if (strFileType == "folder")
 				{
@@ -743,8 +741,8 @@ namespace Milanor.WebUI
 
 		private void dg_DeleteCommand(object source, DataGridCommandEventArgs e)
 		{
-			string name = (e.Item.Cells[1].FindControl("btnName") as LinkButton).Text;
-			string type = e.Item.Cells[3].Text;
+			string name = (e.Item.Cells[COL_NAME].FindControl("btnName") as LinkButton).Text;
+			string type = e.Item.Cells[COL_TYPE].Text;
 			string parentPath = HttpContext.Current.Server.MapPath(CurrPath);
 
 			if (type == "folder")
@@ -759,8 +757,8 @@ namespace Milanor.WebUI
 		private void dg_UpdateCommand(object source, DataGridCommandEventArgs e)
 		{
 			string oldName = ViewState["OldName"].ToString();
-			string newName = (e.Item.Cells[1].FindControl("txtName") as TextBox).Text;
-			string type = e.Item.Cells[3].Text;
+			string newName = (e.Item.Cells[COL_NAME].FindControl("txtName") as TextBox).Text;
+			string type = e.Item.Cells[COL_TYPE].Text;
 			string parentPath = HttpContext.Current.Server.MapPath(CurrPath);
 
 			try
@@ -783,7 +781,7 @@ namespace Milanor.WebUI
 
 		private void dg_EditCommand(object source, DataGridCommandEventArgs e)
 		{
-			ViewState["OldName"] = (e.Item.Cells[1].FindControl("btnName") as LinkButton).Text;
+			ViewState["OldName"] = (e.Item.Cells[COL_NAME].FindControl("btnName") as LinkButton).Text;
 			
 			dg.EditItemIndex = e.Item.ItemIndex;
 			BindDg();
