@@ -32,11 +32,11 @@ public class UploadTests
         var b = new Browser();
         await b.Get(Step1);
         Assert.Contains("value=\"4\">　|--音乐库<", b.Html);
-        Assert.Contains(Rows(await b.Ajax("getBianQian", new { key = "课" })), r => r.GetProperty("name").GetString() == "课件");
+        Assert.Contains(Rows(await b.Ajax("getBiaoQian", new { key = "课" })), r => r.GetProperty("name").GetString() == "课件");
         var t = "j11" + Guid.NewGuid().ToString("N")[..6];
         var tags = Rows(await b.Ajax("insertTags", new { tags = t + "甲 " + t + "乙" })).ToList();
         Assert.Equal(new[] { t + "乙", t + "甲" }, tags.Select(r => r.GetProperty("name").GetString()).Order());
-        Assert.Equal(2, Rows(await b.Ajax("getBianQian", new { key = t })).Count());
+        Assert.Equal(2, Rows(await b.Ajax("getBiaoQian", new { key = t })).Count());
 
         var zt = await NewTopic(b, "上传专题" + t, string.Concat(tags.Select(r => r.GetProperty("id") + ",")));
         Assert.Equal("/001_Column1/src/Column1/upload_second.aspx", b.Url.AbsolutePath);

@@ -42,7 +42,7 @@ public partial class UploadFile_Test : System.Web.UI.Page
     }
 
     [AjaxMethod]
-    public DataTable getBianQian(string key)
+    public DataTable getBiaoQian(string key)
     {
         string sql = "select * from view_biaoqian  where name like '%" + (key ?? "").Replace("'", "''") + "%'";
         return QUATENEX.DBUtility.DbHelperSQL.Query(sql).Tables[0];

@@ -22,7 +22,7 @@ var found = [];
 function searchTags() {
   var k = document.getElementById("txtTags").value.split(" ").pop();
   if (k == "") { document.getElementById("tagList").innerHTML = ""; return; }
-  QUATENEX.getBianQian(k, function (res) {
+  QUATENEX.getBiaoQian(k, function (res) {
     if (res.error) { alert(res.error.Message); return; }
     var s = ""; found = res.value.Rows;
     for (var i = 0; i < found.length; i++) s += "<a href=\"javascript:pickTag(" + i + ")\">" + found[i].name + "</a> ";

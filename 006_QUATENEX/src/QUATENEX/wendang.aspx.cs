@@ -43,8 +43,8 @@ public partial class wendang : System.Web.UI.Page
         {
             pageIndex = 1;
         }
-        DataSet reader = PBClass.ReturnPageList(this.procName, this.tblName, this.fieldKey, this.fieldNameShow, this.PageSize, this.pageIndex, this.fieldOrder, this.Order, this.fieldWhere, this.fieldDistinct, out this.PageCount, out this.Counts, out this.OutSelectSql);
-        gridView.DataSource = reader.Tables[0];
+        DataSet ds = PBClass.ReturnPageList(this.procName, this.tblName, this.fieldKey, this.fieldNameShow, this.PageSize, this.pageIndex, this.fieldOrder, this.Order, this.fieldWhere, this.fieldDistinct, out this.PageCount, out this.Counts, out this.OutSelectSql);
+        gridView.DataSource = ds.Tables[0];
         gridView.DataBind();
         aspnetPager.PageSize = this.PageSize;
         aspnetPager.RecordCount = this.Counts;

@@ -53,10 +53,10 @@ public partial class uploadifyTest : System.Web.UI.Page
     }
     public DataSet GetPage(string sql, int currentPage, int pagesize, out int recordcount)
     {
-        SqlDataAdapter command = new SqlDataAdapter(sql, DbHelperSQL.connectionString);
+        SqlDataAdapter adapter = new SqlDataAdapter(sql, DbHelperSQL.connectionString);
         DataSet ds = new DataSet();
         int beginRecord = (currentPage - 1) * pagesize;
-        command.Fill(ds, beginRecord, pagesize, "table");
+        adapter.Fill(ds, beginRecord, pagesize, "table");
         recordcount = GetPageRecord(sql);
         return ds;
     }
@@ -68,12 +68,12 @@ public partial class uploadifyTest : System.Web.UI.Page
     }
     private DataSet GetPage(string sql, int currentPage, int pagesize, out int recordcount, SqlParameter[] parameters)
     {
-        SqlDataAdapter command = new SqlDataAdapter(sql, DbHelperSQL.connectionString);
-        command.SelectCommand.Parameters.AddRange(parameters);
+        SqlDataAdapter adapter = new SqlDataAdapter(sql, DbHelperSQL.connectionString);
+        adapter.SelectCommand.Parameters.AddRange(parameters);
         DataSet ds = new DataSet();
         int beginRecord = (currentPage - 1) * pagesize;
-        command.Fill(ds, beginRecord, pagesize, "table");
-        command.SelectCommand.Parameters.Clear();
+        adapter.Fill(ds, beginRecord, pagesize, "table");
+        adapter.SelectCommand.Parameters.Clear();
         recordcount = GetPageRecord(sql, parameters);
         return ds;
     }
