@@ -146,8 +146,7 @@ public partial class Zhuanti : System.Web.UI.Page
         plmodel.addManId = 0;
         plmodel.addTime = DateTime.Now;
         QUATENEX.BLL.User_PingLun bll = new QUATENEX.BLL.User_PingLun();
-        int result = bll.Add(plmodel);
-        return result;
+        return bll.Add(plmodel);
     }
 
     #endregion 

@@ -93,8 +93,6 @@ public partial class Manager_File_XML : System.Web.UI.Page
 
         root.AppendChild(node);
 
-        XmlNode node2 = xml.SelectSingleNode("item");
-
         XmlElement node3 = xml.CreateElement("item");
         node3.SetAttribute("id", "1-1");
 

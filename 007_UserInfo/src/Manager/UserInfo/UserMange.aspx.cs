@@ -27,10 +27,9 @@ namespace ces
         [AjaxPro.AjaxMethod]
         public bool checkUser(string name, string uname)
         {
-            string p_name = uname ?? "";
             string str = "select count(*) from user_info where name not in (@oldname) and name=@name";
             return QUATENEX.DBUtility.DbHelperSQL.Exists(str,
-                new SqlParameter("@oldname", p_name),
+                new SqlParameter("@oldname", uname ?? ""),
                 new SqlParameter("@name", name ?? ""));
         }
 

@@ -37,7 +37,7 @@ public partial class Manager_MoveTest : System.Web.UI.Page
     {
         QUATENEX.BLL.File_BigClass bll = new QUATENEX.BLL.File_BigClass();
         QUATENEX.Model.File_BigClass model = bll.GetModel(int.Parse(id));
-        hd_id.Value = (model.id).ToString();
+        hd_id.Value = model.id.ToString();
         txtTitle.Text = model.name;
 
         DataSet ds = new QUATENEX.BLL.File_BigClass_TO_Type().GetList(" BigClassID=" + int.Parse(id));

@@ -23,7 +23,7 @@ public partial class Manager_UserInfo_UserMange : System.Web.UI.Page
     [AjaxMethod]
     public bool checkUser(string name)
     {
-        return DbHelperSQL.Exists("select count(*) from user_info where name=@name", new SqlParameter("@name", (object)name ?? string.Empty));
+        return DbHelperSQL.Exists("select count(*) from user_info where name=@name", new SqlParameter("@name", name ?? string.Empty));
     }
     protected void btnAdd_Click(object sender, EventArgs e)
     {
